@@ -4,8 +4,6 @@ using System.Drawing;
 
 namespace BranoTor.Mandelbrot
 {
-    public delegate void DrawMandelbrotSection(Graphics graphics, int left, int top);
-
     /// <summary>
     /// Starts a background render of a plot section and reports finished strips and completion
     /// through callbacks.
