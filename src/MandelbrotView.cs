@@ -609,7 +609,7 @@ namespace BranoTor.Mandelbrot
                         // create a new one
                         viewport.Dispose();
                         viewport = new Bitmap(imageSize.Width, imageSize.Height,
-                            System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+                            System.Drawing.Imaging.PixelFormat.Format32bppRgb);
                     }
                     Graphics graphics = Graphics.FromImage(viewport);
                     graphics.FillRectangle(Brushes.Black, 0, 0, viewport.Width, viewport.Height);
@@ -643,7 +643,7 @@ namespace BranoTor.Mandelbrot
             // The bitmap is created here instead of in the constructor, so it uses the ImageSize
             // set during designer initialization.
             viewport = new Bitmap(imageSize.Width, imageSize.Height, 
-                            System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+                            System.Drawing.Imaging.PixelFormat.Format32bppRgb);
         }
 
         #endregion
