@@ -126,7 +126,7 @@ namespace BranoTor.Mandelbrot
         /// </summary>
         private void MainForm_Resize(object sender, EventArgs e)
         {
-            this.keyframesForm.AdjustHeight(this.ClientSize.Height);
+            this.keyframesForm.AdjustHeight(this.ClientSize.Height - this.menuStrip.Height);
         }
         #endregion
     }

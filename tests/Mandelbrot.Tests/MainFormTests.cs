@@ -117,7 +117,7 @@ namespace BranoTor.Mandelbrot.Tests
         {
             MainForm main = Start();
             KeyframesForm keyframes = main.KeyframesForm;
-            Func<int> expected = () => main.ClientSize.Height - (keyframes.Height - keyframes.ClientSize.Height) - 4;
+            Func<int> expected = () => main.ClientSize.Height - Field<MenuStrip>(main, "menuStrip").Height - (keyframes.Height - keyframes.ClientSize.Height) - 4;
             Func<int> maximum = () => Field<FlowLayoutPanel>(keyframes, "flowLayoutPanel").MaximumSize.Height;
 
             Pump(() => maximum() > 0);
