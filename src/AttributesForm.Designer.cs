@@ -50,6 +50,7 @@ namespace BranoTor.Mandelbrot
             // 
             // cancelButton
             // 
+            this.cancelButton.CausesValidation = false;
             this.cancelButton.Location = new System.Drawing.Point(607, 170);
             this.cancelButton.Name = "cancelButton";
             this.cancelButton.Size = new System.Drawing.Size(75, 23);

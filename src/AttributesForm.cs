@@ -184,12 +184,15 @@ namespace BranoTor.Mandelbrot
 
         private void widthTextBox_KeyDown(object sender, KeyEventArgs e)
         {
-            // The key code is cast to a char, so the digit test is made on key codes rather than
-            // on the typed character.
+            // The key code is cast to a char. Codes are not characters, so the navigation and
+            // editing keys (PageUp to Help) and the keypad digits are let through by their codes,
+            // and Shift, which turns a digit key into a symbol, blocks the key.
             char c = (char)e.KeyValue;
 
             // Any character that is not a digit or control is blocked.
-            if (!char.IsDigit(c) && !char.IsControl(c))
+            if ((!char.IsDigit(c) || e.Shift) && !char.IsControl(c) &&
+                (e.KeyCode < Keys.PageUp || e.KeyCode > Keys.Help) &&
+                (e.KeyCode < Keys.NumPad0 || e.KeyCode > Keys.NumPad9))
             {
                 e.SuppressKeyPress = true;
             }
@@ -214,6 +217,15 @@ namespace BranoTor.Mandelbrot
             // Attempt to convert the text.
             if (uint.TryParse(this.widthTextBox.Text, out result))
             {
+                // Zero is rejected because an image needs at least one pixel each way.
+                if (result == 0)
+                {
+                    e.Cancel = true;
+                    this.errorProvider.SetIconAlignment(sender as Control, ErrorIconAlignment.MiddleRight);
+                    this.errorProvider.SetError(sender as Control, "This value cannot be zero.");
+                    return;
+                }
+
                 // Store the tag.
                 widthTextBox.Tag = result;
 
@@ -256,7 +268,9 @@ namespace BranoTor.Mandelbrot
             char c = (char)e.KeyValue;
 
             // Any character that is not a digit or control is blocked.
-            if (!char.IsDigit(c) && !char.IsControl(c))
+            if ((!char.IsDigit(c) || e.Shift) && !char.IsControl(c) &&
+                (e.KeyCode < Keys.PageUp || e.KeyCode > Keys.Help) &&
+                (e.KeyCode < Keys.NumPad0 || e.KeyCode > Keys.NumPad9))
             {
                 e.SuppressKeyPress = true;
             }
@@ -280,6 +294,15 @@ namespace BranoTor.Mandelbrot
             // Attempt to convert the text.
             if (uint.TryParse(this.heightTextBox.Text, out result))
             {
+                // Zero is rejected because an image needs at least one pixel each way.
+                if (result == 0)
+                {
+                    e.Cancel = true;
+                    this.errorProvider.SetIconAlignment(sender as Control, ErrorIconAlignment.MiddleRight);
+                    this.errorProvider.SetError(sender as Control, "This value cannot be zero.");
+                    return;
+                }
+
                 // Store the tag.
                 heightTextBox.Tag = result;
 
@@ -323,7 +346,9 @@ namespace BranoTor.Mandelbrot
             char c = (char)e.KeyValue;
 
             // Any character that is not a digit or control is blocked.
-            if (!char.IsDigit(c) && !char.IsControl(c) && e.KeyValue != 190)
+            if (((!char.IsDigit(c) && e.KeyValue != 190) || e.Shift) && !char.IsControl(c) &&
+                (e.KeyCode < Keys.PageUp || e.KeyCode > Keys.Help) &&
+                (e.KeyCode < Keys.NumPad0 || e.KeyCode > Keys.NumPad9))
             {
                 e.SuppressKeyPress = true;
             }
@@ -348,7 +373,8 @@ namespace BranoTor.Mandelbrot
                 double result;
 
                 // Attempt to convert the text.
-                if (Double.TryParse(this.aspectRatioTextBox.Text, out result))
+                // A ratio of zero or less gives no height, so it is not valid.
+                if (Double.TryParse(this.aspectRatioTextBox.Text, out result) && result > 0)
                 {
                     aspectRatioTextBox.Tag = result;
 
@@ -397,7 +423,9 @@ namespace BranoTor.Mandelbrot
             char c = (char)e.KeyValue;
 
             // Any character that is not a digit or control is blocked.
-            if (!char.IsDigit(c) && !char.IsControl(c))
+            if ((!char.IsDigit(c) || e.Shift) && !char.IsControl(c) &&
+                (e.KeyCode < Keys.PageUp || e.KeyCode > Keys.Help) &&
+                (e.KeyCode < Keys.NumPad0 || e.KeyCode > Keys.NumPad9))
             {
                 e.SuppressKeyPress = true;
             }
@@ -460,7 +488,9 @@ namespace BranoTor.Mandelbrot
             char c = (char)e.KeyValue;
 
             // Any character that is not a digit or control is blocked.
-            if (!char.IsDigit(c) && !char.IsControl(c))
+            if ((!char.IsDigit(c) || e.Shift) && !char.IsControl(c) &&
+                (e.KeyCode < Keys.PageUp || e.KeyCode > Keys.Help) &&
+                (e.KeyCode < Keys.NumPad0 || e.KeyCode > Keys.NumPad9))
             {
                 e.SuppressKeyPress = true;
             }

@@ -90,6 +90,7 @@ namespace BranoTor.Mandelbrot
             // 
             // cancelButton
             // 
+            this.cancelButton.CausesValidation = false;
             this.cancelButton.DialogResult = System.Windows.Forms.DialogResult.Cancel;
             this.cancelButton.Location = new System.Drawing.Point( 607, 238 );
             this.cancelButton.Name = "cancelButton";
@@ -288,10 +289,13 @@ namespace BranoTor.Mandelbrot
         {
             char key = (char)e.KeyValue;
             // KeyValue is a key code, not a character, so this filter tests key codes. The
-            // coordinate boxes allow two extra codes and the aspect box allows one.
-            if ( !char.IsDigit( key ) &&
+            // coordinate boxes allow two extra codes and the aspect box allows one. The navigation
+            // and editing keys (PageUp to Help) and the keypad digits pass, and Shift, which turns
+            // the digit, period and minus keys into symbols, blocks the key.
+            if ( ( ( !char.IsDigit( key ) && e.KeyValue != 0xBE && e.KeyValue != 0xBD ) || e.Shift ) &&
                 !char.IsControl( key ) &&
-                e.KeyValue != 0xBE && e.KeyValue != 0xBD )
+                ( e.KeyCode < Keys.PageUp || e.KeyCode > Keys.Help ) &&
+                ( e.KeyCode < Keys.NumPad0 || e.KeyCode > Keys.NumPad9 ) )
             {
                 e.SuppressKeyPress = true;
             }
@@ -357,9 +361,10 @@ namespace BranoTor.Mandelbrot
             KeyEventArgs e )
         {
             char key = (char)e.KeyValue;
-            if ( !char.IsDigit( key ) &&
+            if ( ( ( !char.IsDigit( key ) && e.KeyValue != 0xBE && e.KeyValue != 0xBD ) || e.Shift ) &&
                 !char.IsControl( key ) &&
-                e.KeyValue != 0xBE && e.KeyValue != 0xBD )
+                ( e.KeyCode < Keys.PageUp || e.KeyCode > Keys.Help ) &&
+                ( e.KeyCode < Keys.NumPad0 || e.KeyCode > Keys.NumPad9 ) )
             {
                 e.SuppressKeyPress = true;
             }
@@ -414,9 +419,10 @@ namespace BranoTor.Mandelbrot
             KeyEventArgs e )
         {
             char key = (char)e.KeyValue;
-            if ( !char.IsDigit( key ) &&
+            if ( ( ( !char.IsDigit( key ) && e.KeyValue != 0xBE && e.KeyValue != 0xBD ) || e.Shift ) &&
                 !char.IsControl( key ) &&
-                e.KeyValue != 0xBE && e.KeyValue != 0xBD )
+                ( e.KeyCode < Keys.PageUp || e.KeyCode > Keys.Help ) &&
+                ( e.KeyCode < Keys.NumPad0 || e.KeyCode > Keys.NumPad9 ) )
             {
                 e.SuppressKeyPress = true;
             }
@@ -471,9 +477,10 @@ namespace BranoTor.Mandelbrot
             KeyEventArgs e )
         {
             char key = (char)e.KeyValue;
-            if ( !char.IsDigit( key ) &&
+            if ( ( ( !char.IsDigit( key ) && e.KeyValue != 0xBE && e.KeyValue != 0xBD ) || e.Shift ) &&
                 !char.IsControl( key ) &&
-                e.KeyValue != 0xBE && e.KeyValue != 0xBD )
+                ( e.KeyCode < Keys.PageUp || e.KeyCode > Keys.Help ) &&
+                ( e.KeyCode < Keys.NumPad0 || e.KeyCode > Keys.NumPad9 ) )
             {
                 e.SuppressKeyPress = true;
             }
@@ -528,9 +535,10 @@ namespace BranoTor.Mandelbrot
             KeyEventArgs e )
         {
             char key = (char)e.KeyValue;
-            if ( !char.IsDigit( key ) &&
+            if ( ( ( !char.IsDigit( key ) && e.KeyValue != 0xBE ) || e.Shift ) &&
                 !char.IsControl( key ) &&
-                e.KeyValue != 0xBE )
+                ( e.KeyCode < Keys.PageUp || e.KeyCode > Keys.Help ) &&
+                ( e.KeyCode < Keys.NumPad0 || e.KeyCode > Keys.NumPad9 ) )
             {
                 e.SuppressKeyPress = true;
             }

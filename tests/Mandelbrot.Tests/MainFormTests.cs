@@ -242,25 +242,83 @@ namespace BranoTor.Mandelbrot.Tests
         }
 
         [Fact]
-        public void ImageAttributesRefuseAnEmptyValueAndZeroAntialiasing()
+        public void ImageAttributesRefuseAnEmptyValueAndZeroesAndCancelStillHides()
         {
             MainForm main = Start();
             AttributesForm attributes = ShowAttributes(main);
             Button okButton = Field<Button>(attributes, "okButton");
+            Button cancelButton = Field<Button>(attributes, "cancelButton");
             ErrorProvider errorProvider = Field<ErrorProvider>(attributes, "errorProvider");
+            Field<CheckBox>(attributes, "aspectRatioCheckBox").Checked = true;
 
             foreach (string[] refused in new[] {
                 new[] { "depthTextBox", "", "The value cannot be greater than 4294967295." },
-                new[] { "antialiasingTextBox", "0", "This value cannot be zero." } })
+                new[] { "antialiasingTextBox", "0", "This value cannot be zero." },
+                new[] { "widthTextBox", "0", "This value cannot be zero." },
+                new[] { "heightTextBox", "0", "This value cannot be zero." },
+                new[] { "aspectRatioTextBox", "0", "The number is not valid." } })
             {
                 TextBox textBox = Field<TextBox>(attributes, refused[0]);
-                textBox.Text = refused[1];
                 Assert.True(textBox.Focus());
+                textBox.Text = refused[1];
                 Assert.False(okButton.Focus());
                 Assert.Same(textBox, attributes.ActiveControl);
                 Assert.Equal(refused[2], errorProvider.GetError(textBox));
                 textBox.Text = "1";
             }
+
+            Field<TextBox>(attributes, "depthTextBox").Text = "";
+            Assert.True(Field<TextBox>(attributes, "depthTextBox").Focus());
+            Assert.True(cancelButton.Focus());
+            cancelButton.PerformClick();
+            Assert.False(attributes.Visible);
+        }
+
+        /// <summary>
+        /// The filters see key codes: Delete and the keypad's 5 type no letter and pass, and Shift
+        /// with the 1 key types "!" and is blocked.
+        /// </summary>
+        [Fact]
+        public void NumberBoxesTakeEditingAndKeypadKeysButNotShiftedDigits()
+        {
+            AttributesForm attributes = ShowAttributes(Start());
+            FractalAttributesForm fractalAttributes = new FractalAttributesForm();
+
+            foreach (object[] filter in new object[][] {
+                new object[] { attributes, "widthTextBox_KeyDown" },
+                new object[] { fractalAttributes, "leftTextBox_KeyDown" } })
+            {
+                foreach (Keys key in new[] { Keys.Delete, Keys.NumPad5, Keys.D1 | Keys.Shift })
+                {
+                    KeyEventArgs e = new KeyEventArgs(key);
+                    Call(filter[0], (string)filter[1], null, e);
+                    Assert.Equal(key == (Keys.D1 | Keys.Shift), e.SuppressKeyPress);
+                }
+            }
+        }
+
+        [Fact]
+        public void FractalAttributesCancelWithABadValueKeepsTheSection()
+        {
+            MainForm main = Start();
+            FractalForm fractal = NewFractal(main);
+            MandelbrotRectangleBase section = fractal.PlotSection;
+            bool focused = false;
+            fractal.BeginInvoke(new MethodInvoker(() =>
+            {
+                FractalAttributesForm dialog = Application.OpenForms.OfType<FractalAttributesForm>().Single();
+                TextBox left = Field<TextBox>(dialog, "leftTextBox");
+                Button cancelButton = Field<Button>(dialog, "cancelButton");
+                left.Text = "--1";
+                left.Focus();
+                focused = cancelButton.Focus();
+                cancelButton.PerformClick();
+            }));
+
+            Click(View(fractal), "showFractalAttributesMenuItem");
+
+            Assert.True(focused);
+            Assert.Same(section, fractal.PlotSection);
         }
 
         [Fact]
