@@ -171,8 +171,8 @@ namespace BranoTor.Mandelbrot
                     this.thumbnail = new Bitmap(thumbnailSize.Width, thumbnailSize.Height, PixelFormat.Format24bppRgb);
                 }
 
-                Graphics g = Graphics.FromImage(thumbnail);
-                draw(g, left, top);
+                using (Graphics g = Graphics.FromImage(thumbnail))
+                    draw(g, left, top);
             }
 
             Invalidate(new Rectangle(left, top + this.thumbnailYPos, width, height));
@@ -194,8 +194,8 @@ namespace BranoTor.Mandelbrot
                     this.thumbnail = new Bitmap(thumbnailSize.Width, thumbnailSize.Height, PixelFormat.Format24bppRgb);
                 }
 
-                Graphics g = Graphics.FromImage(thumbnail);
-                g.DrawImage(bitmap, new Rectangle(0, 0, thumbnailSize.Width, thumbnailSize.Height));
+                using (Graphics g = Graphics.FromImage(thumbnail))
+                    g.DrawImage(bitmap, new Rectangle(0, 0, thumbnailSize.Width, thumbnailSize.Height));
             }
             Invalidate(new Rectangle(0, thumbnailYPos, thumbnailSize.Width, thumbnailSize.Height));
         }
@@ -221,8 +221,8 @@ namespace BranoTor.Mandelbrot
                     this.thumbnail = new Bitmap(thumbnailSize.Width, thumbnailSize.Height, PixelFormat.Format24bppRgb);
                 }
 
-                Graphics g = Graphics.FromImage(thumbnail);
-                g.FillRectangle(Brushes.Black, 0, 0, thumbnail.Width, thumbnail.Height);
+                using (Graphics g = Graphics.FromImage(thumbnail))
+                    g.FillRectangle(Brushes.Black, 0, 0, thumbnail.Width, thumbnail.Height);
             }
             Invalidate(new Rectangle(0, thumbnailYPos, thumbnailSize.Width, thumbnailSize.Height));
 
@@ -333,6 +333,10 @@ namespace BranoTor.Mandelbrot
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing && (thumbnail != null))
+            {
+                thumbnail.Dispose();
             }
             base.Dispose(disposing);
         }

@@ -143,7 +143,9 @@ namespace BranoTor.Mandelbrot
 			// Closes any open window before the view is removed, while the old id still matches
 			// it.
 			this.mainForm.EnsureFractalClosed(id);
+			Control view = this.flowLayoutPanel.Controls[id];
 			this.flowLayoutPanel.Controls.RemoveByKey(id);
+			view.Dispose();
 
 			int i = 1;
 			IKeyframe keyframe;

@@ -528,6 +528,7 @@ namespace BranoTor.Mandelbrot
                 this.PlotSection = propertiesForm.PlotSection;
                 RefreshFractal();
             }
+            propertiesForm.Dispose();
         }
 
         private void addKeyframeMenuItem_Click(object sender, EventArgs e)
@@ -549,8 +550,8 @@ namespace BranoTor.Mandelbrot
         {
             lock (syncViewport)
             {
-                Graphics graphics = Graphics.FromImage(viewport);
-                draw(graphics, left, top);
+                using (Graphics graphics = Graphics.FromImage(viewport))
+                    draw(graphics, left, top);
             }
             this.Invalidate(new Rectangle(left + this.AutoScrollPosition.X, top + this.AutoScrollPosition.Y, width, height));
         }
@@ -611,8 +612,8 @@ namespace BranoTor.Mandelbrot
                         viewport = new Bitmap(imageSize.Width, imageSize.Height,
                             System.Drawing.Imaging.PixelFormat.Format32bppRgb);
                     }
-                    Graphics graphics = Graphics.FromImage(viewport);
-                    graphics.FillRectangle(Brushes.Black, 0, 0, viewport.Width, viewport.Height);
+                    using (Graphics graphics = Graphics.FromImage(viewport))
+                        graphics.FillRectangle(Brushes.Black, 0, 0, viewport.Width, viewport.Height);
                 }
                 Invalidate();
 
